@@ -133,16 +133,23 @@ public class AlarmViewsController : WebControllerBase
 
         bool allow;
 
-        // A new view may only be created for the caller themselves, and only with AlarmViewer.Own.
+        // A new view may only be created for the caller themselves, only with AlarmViewer.Own, and
+        // never as a system view.
         if (existingState == null)
-            allow = CurrentUser.IsCurrentUser(viewState.OwnerId) && CurrentUserHasPrivilege("AlarmViewer.Own");
+            allow = CurrentUser.IsCurrentUser(viewState.OwnerId) && CurrentUserHasPrivilege("AlarmViewer.Own") && !viewState.IsSystem;
         else
             allow = (CurrentUser.IsCurrentUser(existingState.OwnerId) && CurrentUserHasPrivilege("AlarmViewer.Own") || CurrentUserHasPrivilege("AlarmViewer.EditAny"));
 
         if (!allow)
             return GetAuthorizationFailedResponse("Alarm View State", viewState.Id);
 
-        // The submitted state, owner included, is saved as sent.
+        // An existing view keeps its owner and system status; the rest of the submitted state is saved.
+        if (existingState != null)
+        {
+            viewState.OwnerId = existingState.OwnerId;
+            viewState.IsSystem = existingState.IsSystem;
+        }
+
         AlarmViewSupport.AlarmViewProvider.SaveAlarmView(viewState);
 
         return GetOkResponse();

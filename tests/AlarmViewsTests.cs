@@ -42,6 +42,11 @@ public class AlarmViewsTests : ControllerTests
         Assert.Equal(403, Status(Controller<AlarmViewsController>("guest").SaveViewItem(new AlarmViewState { Id = "V8", OwnerId = "guest" })));
         Assert.Equal(403, Status(Controller<AlarmViewsController>("north").SaveViewItem(new AlarmViewState { Id = "V2", OwnerId = "north" })));
         Assert.Equal(200, Status(adminViews.SaveViewItem(new AlarmViewState { Id = "V2", OwnerId = "operator" })));
+
+        Assert.Equal(403, Status(operatorViews.SaveViewItem(new AlarmViewState { Id = "V7", OwnerId = "operator", IsSystem = true })));
+        Assert.Equal(200, Status(operatorViews.SaveViewItem(new AlarmViewState { Id = "V2", OwnerId = "north", IsSystem = true })));
+        Assert.Equal("operator", (string)Json(operatorViews.GetViewItem("V2"))["OwnerId"]);
+        Assert.Equal("V1", Keys(operatorViews.GetSystemViewItems()));
     }
 
     private static string Keys(System.Web.Mvc.ActionResult result)
