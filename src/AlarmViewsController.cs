@@ -24,7 +24,7 @@ public class AlarmViewsController : WebControllerBase
     #region [ Constructors ]
 
     public AlarmViewsController() : 
-        base("Alarm Views Service")
+        base(LOCATION)
     {
     }
 

@@ -16,7 +16,7 @@ namespace Applications.Web.AlarmViewer.Controllers;
 /// </summary>
 [RoutePrefix("Quantities")]
 public class QuantitiesController() : 
-    WebControllerBase("Quantities Controller")
+    WebControllerBase(LOCATION)
 {
     #region [ Methods ]
 
