@@ -230,7 +230,7 @@ namespace Applications.Web.AlarmViewer.Controllers
             if (filter != null)
             {
                 // The provider's result is copied into a List so it can be sorted in place.
-                alarms = AlarmSupport.AlarmDataProvider.GetAlarms(filter, 1).ToList<IAlarmDisplay>();
+                alarms = AlarmSupport.AlarmDataProvider.GetAlarms(filter, 1).ToList();
                 // The response is ordered oldest first regardless of the order the provider
                 // returns.
                 alarms.Sort(AlarmSupport.SortOldestFirst);

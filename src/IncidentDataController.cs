@@ -151,7 +151,7 @@ namespace Applications.Web.AlarmViewer.Controllers
 
             if (filter != null)
             {
-                incidentRecords = IncidentSupport.IncidentDataProvider.GetIncidentDisplays(filter, 1).ToList<IIncidentDisplay>();
+                incidentRecords = IncidentSupport.IncidentDataProvider.GetIncidentDisplays(filter, 1).ToList();
                 // Incidents are returned oldest first.
                 incidentRecords.Sort(IncidentSupport.SortOldestFirst);
             }
